@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BusManager : MonoBehaviour {
+
+	public int stopsLeft;
+	public int StudentsPicked;
+}
