@@ -19,6 +19,8 @@ public class GameTests {
 	static void Play (params string[] actions) { foreach (string a in actions) Actions.Run(a); }
 	static GameObject Get (string name) { return Engine.objects.Find(o => o.name == name); }
 	static T Get<T> (string name) { return Get(name).GetComponent<T>(); }
+	static bool On (string name) { return Get(name).activeSelf; }
+	static float Scale (string name) { return Get(name).transform.localScale.x; }
 	int Count (string text) { return output.ToString().Split(text).Length - 1; }
 
 	static void Load (int level) {
@@ -32,22 +34,16 @@ public class GameTests {
 		Application.LoadLevel(0);
 		Get<AudioListener>("Camera").enabled = false;
 		Engine.Step(0.02f);
-		Assert.True(Get<Button>("Level3").interactable);
-		Assert.False(Get<Button>("Level4").interactable);
-		Assert.True(Get<AudioListener>("Camera").enabled);
+		Assert.Equal((true, false, true), (Get<Button>("Level3").interactable, Get<Button>("Level4").interactable, Get<AudioListener>("Camera").enabled));
 	}
 
 	[Fact]
 	public void PlayAndBackSwitchPanels () {
 		Load(0);
 		Play("click MainMenu Play");
-		Assert.Equal(1, Count("MainMenu's sound played"));
-		Assert.False(Get("MainPanel").activeSelf);
-		Assert.True(Get("LevelSelectionPanel").activeSelf);
+		Assert.Equal((1, false, true), (Count("MainMenu's sound played"), On("MainPanel"), On("LevelSelectionPanel")));
 		Play("click MainMenu BackToMainPanel");
-		Assert.False(Get("LevelSelectionPanel").activeSelf);
-		Assert.Equal(0.75f, Get("LevelSelectionPanel").transform.localScale.x);
-		Assert.True(Get("MainPanel").activeSelf);
+		Assert.Equal((true, false, 0.75f), (On("MainPanel"), On("LevelSelectionPanel"), Scale("LevelSelectionPanel")));
 	}
 
 	[Fact]
@@ -56,29 +52,27 @@ public class GameTests {
 		GameObject splash = Get("LoadingSplash"), selection = Get("LevelSelectionPanel");
 		selection.SetActive(true);
 		Play("click MainMenu LoadParticularLevel 6");
-		Assert.False(Get("MainPanel").activeSelf);
+		Assert.False(On("MainPanel"));
 		Play("wait 0.9");
-		Assert.False(splash.activeSelf);
-		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal((false, 0), (splash.activeSelf, Application.loadedLevel));
 		Play("wait 0.2");
-		Assert.True(splash.activeSelf);
-		Assert.False(selection.activeSelf);
-		Assert.Equal(6, Application.loadedLevel);
+		Assert.Equal((true, false, 6), (splash.activeSelf, selection.activeSelf, Application.loadedLevel));
 	}
 
 	[Fact]
 	public void LinksOpenTheirUrls () {
 		Load(0);
 		Play("click MainMenu More", "click MainMenu Rate", "click MainMenu PrivacyPolicy");
-		Assert.Equal(3, Count("Opened http"));
-		Assert.Equal(2, Count("MainMenu's sound played"));
+		Assert.Equal((3, 2), (Count("Opened http"), Count("MainMenu's sound played")));
 	}
 
 	[Fact]
 	public void LanguageListShowsTheKnownLanguagesAndPicksOne () {
 		PlayerPrefs.SetString("Language", "French");
-		Load(0);
+		Application.LoadLevel(0);
 		UIPopupList list = Get<UIPopupList>("Language");
+		list.items.Add("Old");
+		Engine.Step(0.02f);
 		Assert.Equal(new[] { "English", "French" }, list.items);
 		Assert.Equal("French", list.value);
 		Play("click Language set_value English");
@@ -98,17 +92,15 @@ public class GameTests {
 	[Fact]
 	public void LevelStartShowsTheObjectiveThenStartsLevelSixsTimer () {
 		Load(6);
+		GameManager game = Get<GameManager>("GameManager");
 		Assert.Equal(6, PlayerPrefs.GetInt("LevelsUnlocked"));
-		GameObject objective = Get("LevelObjective");
 		Play("wait 2.9");
-		Assert.Equal(1, objective.transform.localScale.x);
+		Assert.Equal(1, Scale("LevelObjective"));
 		Play("wait 0.6");
-		Assert.InRange(objective.transform.localScale.x, 0.01f, 0.99f);
-		Assert.False(Get<GameManager>("GameManager").allowTimer);
+		Assert.InRange(Scale("LevelObjective"), 0.01f, 0.99f);
+		Assert.False(game.allowTimer);
 		Play("wait 0.6");
-		Assert.False(objective.activeSelf);
-		Assert.Equal(0, objective.transform.localScale.x);
-		Assert.True(Get<GameManager>("GameManager").allowTimer);
+		Assert.Equal((false, 0f, true), (On("LevelObjective"), Scale("LevelObjective"), game.allowTimer));
 	}
 
 	[Fact]
@@ -116,12 +108,11 @@ public class GameTests {
 		PlayerPrefs.SetInt("LevelsUnlocked", 5);
 		PlayerPrefs.SetFloat("TempTimer", 50);
 		Load(1);
-		Assert.Equal(4, Get<Slider>("MilkSlider").maxValue);
-		Assert.Equal(5, PlayerPrefs.GetInt("LevelsUnlocked"));
+		Assert.Equal((4f, 5), (Get<Slider>("MilkSlider").maxValue, PlayerPrefs.GetInt("LevelsUnlocked")));
 		Load(2);
 		Assert.Equal(7, Get<Slider>("MilkSlider").maxValue);
 		Load(10);
-		Assert.False(Get("Camera2").activeSelf);
+		Assert.False(On("Camera2"));
 		Load(11);
 		Assert.True(Get<GameManager>("GameManager").allowTimer);
 		Assert.Equal(49.98f, Get<GameManager>("GameManager").Level_clockTime, 3);
@@ -138,8 +129,7 @@ public class GameTests {
 		Assert.Equal("02:05", Get<Text>("TimerText").text);
 		game.Level_clockTime = 1.1f;
 		Play("wait 2.5");
-		Assert.Equal(1, Count("An ad was shown"));
-		Assert.True(Get("LevelFailedPanel").activeSelf);
+		Assert.Equal((1, true), (Count("An ad was shown"), On("LevelFailedPanel")));
 	}
 
 	[Fact]
@@ -147,14 +137,12 @@ public class GameTests {
 		Load(1);
 		BusManager bus = Get<BusManager>("BusManager");
 		Play("stay Player Stop1");
-		Assert.Equal((1, 1), (bus.stopsLeft, bus.StudentsPicked));
-		Assert.Equal(("1", "1"), (Get<Text>("StopsLeftText").text, Get<Text>("StudentsPickedText").text));
-		Assert.Equal(1, Count("Arrow's sound played"));
-		Assert.Equal(1, Get<LookAt>("Arrow").index);
+		Assert.Equal((1, 1, "1", "1"), (bus.stopsLeft, bus.StudentsPicked, Get<Text>("StopsLeftText").text, Get<Text>("StudentsPickedText").text));
+		Assert.Equal((1, 1), (Count("Arrow's sound played"), Get<LookAt>("Arrow").index));
 		Play("stay Player Stop2", "wait 1.9");
-		Assert.False(Get("LevelCompletePanel").activeSelf);
+		Assert.False(On("LevelCompletePanel"));
 		Play("wait 0.2");
-		Assert.True(Get("LevelCompletePanel").activeSelf);
+		Assert.True(On("LevelCompletePanel"));
 	}
 
 	[Fact]
@@ -179,14 +167,14 @@ public class GameTests {
 	public void CrashingTheMilkTankerSpillsAndFails () {
 		Load(6);
 		Play("enter Player FactoryPoint");
-		Assert.False(Get("Arrow").activeSelf || Get("FactoryPoint").activeSelf);
+		Assert.False(On("Arrow") || On("FactoryPoint"));
 		Get<Image>("TankFillBar").fillAmount = 0.8f;
 		Play("hit Player Wall", "wait 0.5");
 		Assert.InRange(Get<Image>("TankFillBar").fillAmount, 0.55f, 0.75f);
 		Play("wait 1");
 		Assert.Equal(0.5f, Get<Image>("TankFillBar").fillAmount, 3);
 		Play("wait 1");
-		Assert.True(Get("LevelFailedPanel").activeSelf);
+		Assert.True(On("LevelFailedPanel"));
 	}
 
 	[Fact]
@@ -195,8 +183,7 @@ public class GameTests {
 		Play("hit Player Road", "wait 2.1");
 		Load(1);
 		Play("hit Player Wall", "wait 2.1");
-		Assert.False(Get<CollisionCheck>("Player").SpillMilk);
-		Assert.Equal(0, Count("An ad was shown"));
+		Assert.Equal((false, 0), (Get<CollisionCheck>("Player").SpillMilk, Count("An ad was shown")));
 	}
 
 	[Theory]
@@ -207,49 +194,37 @@ public class GameTests {
 		GameManager game = Get<GameManager>("GameManager");
 		game.allowTimer = true;
 		Play("click GameManager StartCoroutine " + end, "wait 1.9");
-		Assert.Equal(end == "LevelComplete", game.allowTimer);
-		Assert.False(Get(end + "Panel").activeSelf);
+		Assert.Equal((end == "LevelComplete", false), (game.allowTimer, On(end + "Panel")));
 		Play("wait 0.2");
-		Assert.Equal(end == "LevelComplete", game.isParked);
-		Assert.False(game.allowTimer || Get<AudioListener>("Camera").enabled);
-		Assert.False(Get("InGame").activeSelf || Get("PauseButton").activeSelf);
-		Assert.True(Get(end + "Panel").activeSelf);
-		Assert.Equal(0, Time.timeScale);
-		Assert.Equal(unlocked, PlayerPrefs.GetInt("LevelsUnlocked"));
-		Assert.Equal(1, Count("An ad was shown"));
+		Assert.Equal((end == "LevelComplete", false, false), (game.isParked, game.allowTimer, Get<AudioListener>("Camera").enabled));
+		Assert.Equal((false, false, true, 0f), (On("InGame"), On("PauseButton"), On(end + "Panel"), Time.timeScale));
+		Assert.Equal((unlocked, 1), (PlayerPrefs.GetInt("LevelsUnlocked"), Count("An ad was shown")));
+		Assert.True(Scale(end + "Panel") < 1);
 		Play("wait 1");
-		Assert.Equal(1, Get(end + "Panel").transform.localScale.x);
+		Assert.Equal(1, Scale(end + "Panel"));
 	}
 
 	[Fact]
 	public void PauseStandsTheGameOnceAndResumeRunsIt () {
 		Load(1);
 		Play("click UIController PauseGame");
-		Assert.Equal(0, Time.timeScale);
-		Assert.False(Get("InGame").activeSelf || Get("PauseButton").activeSelf);
-		Assert.True(Get("PausePanel").activeSelf);
+		Assert.Equal((0f, false, false, true), (Time.timeScale, On("InGame"), On("PauseButton"), On("PausePanel")));
 		Play("wait 0.5", "click UIController PauseGame", "wait 0.5");
-		Assert.Equal(1, Get("PausePanel").transform.localScale.x);
+		Assert.Equal(1, Scale("PausePanel"));
 		Play("click UIController ResumeGame");
-		Assert.Equal(1, Time.timeScale);
-		Assert.False(Get("PausePanel").activeSelf);
-		Assert.Equal(0.5f, Get("PausePanel").transform.localScale.x);
-		Assert.True(Get("InGame").activeSelf && Get("PauseButton").activeSelf);
+		Assert.Equal((1f, true, true, false, 0.5f), (Time.timeScale, On("InGame"), On("PauseButton"), On("PausePanel"), Scale("PausePanel")));
 		Assert.Equal(0, PlayerPrefs.GetInt("Sound", -1));
 	}
 
 	[Fact]
 	public void AfterALevelRestartGoToTheMenuOrToTheNextLevel () {
 		Load(3);
-		Time.timeScale = 0;
-		Play("click UIController RestartRetry", "wait 0.02");
-		Assert.Equal((3, 1f), (Application.loadedLevel, Time.timeScale));
-		Time.timeScale = 0;
-		Play("click UIController LoadNextLevel", "wait 0.02");
-		Assert.Equal((4, 1f), (Application.loadedLevel, Time.timeScale));
-		Time.timeScale = 0;
-		Play("click UIController BackToMM", "wait 0.02");
-		Assert.Equal((0, 1f), (Application.loadedLevel, Time.timeScale));
+		foreach ((string click, int level) in new[] { ("RestartRetry", 3), ("LoadNextLevel", 4), ("BackToMM", 0) }) {
+			GameObject before = Get("GameManager");
+			Time.timeScale = 0;
+			Play("click UIController " + click, "wait 0.02");
+			Assert.Equal((level, 1f, false), (Application.loadedLevel, Time.timeScale, before == Get("GameManager")));
+		}
 		Load(6);
 		Play("click UIController LoadNextLevel");
 		Assert.Equal(0, Application.loadedLevel);
@@ -258,19 +233,20 @@ public class GameTests {
 	[Fact]
 	public void CamerasCycleAndTheTopCameraLooksStraightDown () {
 		Load(1);
+		Func<(bool, bool, bool, bool)> views = () => (On("Camera"), On("FirstPersonCamera"), On("Dashboard"), On("TopCamera"));
+		Assert.Equal((true, false, false, false), views());
 		Play("click UIController newcamchange");
-		Assert.True(Get("FirstPersonCamera").activeSelf && Get("Dashboard").activeSelf);
-		Assert.False(Get("Camera").activeSelf || Get("TopCamera").activeSelf);
+		Assert.Equal((false, true, true, false), views());
 		Play("click UIController newcamchange");
-		Assert.True(Get("TopCamera").activeSelf);
-		Assert.False(Get("Camera").activeSelf || Get("FirstPersonCamera").activeSelf || Get("Dashboard").activeSelf);
+		Assert.Equal((false, false, false, true), views());
 		Get("TopCamera").transform.rotation = Quaternion.Euler(10, 20, 30);
 		Play("click UIController newcamchange");
 		Quaternion r = Get("TopCamera").transform.rotation;
 		Assert.Equal(r.x, r.w, 4);
 		Assert.Equal(r.y, -r.z, 4);
-		Assert.True(Get("Camera").activeSelf);
-		Assert.False(Get("TopCamera").activeSelf || Get("FirstPersonCamera").activeSelf || Get("Dashboard").activeSelf);
+		Assert.Equal((true, false, false, false), views());
+		Play("click UIController newcamchange");
+		Assert.Equal((false, true, true, false), views());
 		Play("click UIController CamChange");
 		Assert.Equal(1, Get<UIController>("UIController").camMode);
 		Play("click UIController CamChange");
