@@ -48,7 +48,7 @@ public static class Actions {
 			foreach (MethodInfo m in c.GetType().GetMethods().Where(m => m.Name == method && m.GetParameters().Length == args.Length)) {
 				object[] values;
 				try {
-					values = args.Select(a => Convert.ChangeType(a, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture)).ToArray();
+					values = args.Select((a, i) => Convert.ChangeType(a, m.GetParameters()[i].ParameterType, CultureInfo.InvariantCulture)).ToArray();
 				} catch (InvalidCastException) {
 					continue;
 				}
