@@ -144,7 +144,8 @@ public class UIController : MonoBehaviour {
 				UI_PauseButton.SetActive(false);
 				UI_LevelCompletePanel.SetActive(true);
 				TweenScale.Begin(UI_LevelCompletePanel, 1f, new Vector3 (1f,1f,1f)).method = UITweener.Method.BounceIn;
-				PlayerPrefs.SetInt("LevelsUnlocked",Application.loadedLevel + 1);
+				if (Application.loadedLevel + 1 > PlayerPrefs.GetInt("LevelsUnlocked"))
+					PlayerPrefs.SetInt("LevelsUnlocked",Application.loadedLevel + 1);
 				GameObject.Find ("UnityAds").SendMessage("ShowUnityVideo");
 		}
 		public void LevelFailed() {

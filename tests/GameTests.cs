@@ -187,9 +187,11 @@ public class GameTests {
 	}
 
 	[Theory]
-	[InlineData("LevelComplete", 4)]
-	[InlineData("LevelFailed", 3)]
-	public void LevelEndShowsItsPanelAndAnAd (string end, int unlocked) {
+	[InlineData("LevelComplete", 0, 4)]
+	[InlineData("LevelComplete", 5, 5)]
+	[InlineData("LevelFailed", 0, 3)]
+	public void LevelEndShowsItsPanelAndAnAd (string end, int stored, int unlocked) {
+		PlayerPrefs.SetInt("LevelsUnlocked", stored);
 		Load(3);
 		GameManager game = Get<GameManager>("GameManager");
 		game.allowTimer = true;
