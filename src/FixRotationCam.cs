@@ -10,7 +10,7 @@ public class FixRotationCam : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // Forces pitch 90 and roll 0 every frame, overriding any parent tilt.
-        this.gameObject.transform.rotation =  Quaternion.Euler(90, this.transform.localRotation.y, 0);
+        this.gameObject.transform.rotation =  Quaternion.Euler(90, this.transform.eulerAngles.y, 0);
 
     }
 }

@@ -235,6 +235,14 @@ namespace UnityEngine {
 		public Vector3 position, localScale = new Vector3(1, 1, 1);
 		public Quaternion rotation = new Quaternion(0, 0, 0, 1);
 		public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
+		// Pitch, yaw, roll in degrees; looking straight up or down, the turn is all yaw.
+		public Vector3 eulerAngles { get {
+			Quaternion q = rotation;
+			double sx = 2 * (q.w * q.x - q.y * q.z), d = 180 / Math.PI;
+			if (Math.Abs(sx) > 0.9999)
+				return new Vector3(Math.Sign(sx) * 90, (float)(Math.Atan2(2 * (q.w * q.y - q.x * q.z), 1 - 2 * (q.y * q.y + q.z * q.z)) * d), 0);
+			return new Vector3((float)(Math.Asin(sx) * d), (float)(Math.Atan2(2 * (q.x * q.z + q.w * q.y), 1 - 2 * (q.x * q.x + q.y * q.y)) * d), (float)(Math.Atan2(2 * (q.x * q.y + q.w * q.z), 1 - 2 * (q.x * q.x + q.z * q.z)) * d));
+		} }
 
 		public void LookAt (Vector3 worldPosition) {
 			Vector3 d = worldPosition - position;
