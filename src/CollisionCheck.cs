@@ -43,7 +43,7 @@ public class CollisionCheck : MonoBehaviour {
 			// Crashes only count in build indexes 6 and 8.
 			if (Application.loadedLevel == 6 || Application.loadedLevel == 8)
 			{
-				if (col.gameObject.tag != "Terrain" && col.gameObject.tag != "Road") 
+				if (col.gameObject.tag != "Terrain" && col.gameObject.tag != "Road" && SpillMilk == false)
 				{
                     SpillMilk = true;
                     // Captured at impact so the drain starts from the current fill.
