@@ -21,8 +21,7 @@ public class LanguageSelection : MonoBehaviour
 
 			for (int i = 0, imax = Localization.knownLanguages.Length; i < imax; ++i)
 			{
-				string s = Localization.knownLanguages[i];
-				mList.items.Add(s);
+				mList.items.Add(Localization.knownLanguages[i]);
 			}
 
 			// Selects the active language so the list shows it on start.
