@@ -5,8 +5,8 @@ public class CollisionCheck : MonoBehaviour {
 
 	public GameObject ParentBody;
     public bool SpillMilk = false;
-    public float rate;
-    public float temp;
+    public float spillTime;
+    public float fillAtImpact;
     // Use this for initialization
     void Start () {
 			
@@ -19,12 +19,12 @@ public class CollisionCheck : MonoBehaviour {
 
         if (SpillMilk == true)
         {
-            rate += Time.deltaTime;
+            spillTime += Time.deltaTime;
             if (GameObject.Find("TankFillBar") != null)
             {
-                // Lerp clamps its factor to 0..1, so the bar drains from temp to temp - 0.3 over
-                // one second and then holds; temp 0.8 reaches 0.5 after 1 s.
-                GameObject.Find("TankFillBar").GetComponent<Image>().fillAmount = Mathf.Lerp(temp, temp - 0.3f, rate / 1);
+                // Lerp clamps its factor to 0..1, so the bar drains from fillAtImpact to
+                // fillAtImpact - 0.3 over one second and then holds; 0.8 reaches 0.5 after 1 s.
+                GameObject.Find("TankFillBar").GetComponent<Image>().fillAmount = Mathf.Lerp(fillAtImpact, fillAtImpact - 0.3f, spillTime / 1);
             }
         }
     }
@@ -47,8 +47,8 @@ public class CollisionCheck : MonoBehaviour {
 				{
                     SpillMilk = true;
                     // Captured at impact so the drain starts from the current fill.
-                    temp = GameObject.Find("TankFillBar").GetComponent<Image>().fillAmount;
-                    rate = 0;
+                    fillAtImpact = GameObject.Find("TankFillBar").GetComponent<Image>().fillAmount;
+                    spillTime = 0;
                     GameObject.Find ("GameManager").GetComponent<GameManager> ().StartCoroutine ("LevelFailed");
 				}
 			}
